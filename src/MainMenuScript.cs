@@ -94,6 +94,7 @@ public class MainMenuScript : MonoBehaviour {
 	{
 		LoadingScreen.SetActive (true);
 		ProgressBar.gameObject.SetActive (true);
+		StartCoroutine (LoadlevelWithProgress (1));
 
 	}
 	public void LevelButton(int LevelNumber)
@@ -105,6 +106,7 @@ public class MainMenuScript : MonoBehaviour {
 	}
 	public void Exit()
 	{
+		Application.Quit ();
 	}
 
 

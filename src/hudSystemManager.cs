@@ -40,9 +40,9 @@ public class hudSystemManager : MonoBehaviour {
 				MonoBehaviour.print("in loop in degrade function");
 			}
 			blHuds [priorityCurrentValue - 1].HudInfo.m_Color = Color.red;
-		} else {
-			// Recursion goes through degrageHudsPriority back into this method; if blHuds[0] is
-			// not activated, the next call clamps to 1 again and recurses without end.
+		} else if (priorityCurrentValue > 1) {
+			// Recursion goes through degrageHudsPriority back into this method; it stops once
+			// blHuds[0] has been checked, leaving the colours as they are.
 			priorityCurrentValue -= 1;
 			bl_Hud.priorityValueStatic = priorityCurrentValue;
 			degrageHudsPriority (priorityCurrentValue);
