@@ -212,7 +212,7 @@ namespace UnityEngine
 		static readonly List<(Func<bool> due, Action action)> waiting = new List<(Func<bool>, Action)>();
 		static AsyncOperation loading;
 		static int loadingScene, frame;
-		static float time;
+		static double time;
 
 		public static void Frame(float seconds)
 		{
@@ -255,7 +255,7 @@ namespace UnityEngine
 		internal static void After(float seconds, Action action)
 		{
 			int at = frame;
-			float until = time + seconds;
+			double until = time + seconds;
 			waiting.Add((() => frame > at && time >= until, action));
 		}
 
