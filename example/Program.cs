@@ -80,7 +80,7 @@ public static class Scenes
 		game.LevelClearText = Add<Text>("ClearTimeText", true, controls);
 		game.AimCanvas = Obj("AimCanvas", false);
 		game.GameObjectsToOff = new[] { controls, game.AimCanvas };
-		Transform lookTarget = Obj("LookTarget").transform, leftHandGoal = Obj("LeftHandGoal").transform;
+		Transform lookTarget = Obj("LookTarget").transform, leftHandGoal = Obj("LeftHandGoal").transform, rightHandGoal = Obj("RightHandGoal").transform;
 		string[] names = { "Ellie", "Adam", "Carlos" };
 		game.Characters = new GameObject[3];
 		game.Inventory = new GameObject[3];
@@ -96,6 +96,7 @@ public static class Scenes
 			IKControl ik = character.AddComponent<IKControl>();
 			ik.ikActive = true;
 			ik.lookObj = lookTarget;
+			ik.rightHandObj = rightHandGoal;
 			ik.LeftHandObj = leftHandGoal;
 			game.Inventory[i] = Obj(names[i] + "Inventory", false);
 			Obj(names[i] + "HealthPack", true, game.Inventory[i]);

@@ -131,6 +131,12 @@ public class GameController : MonoBehaviour
                 RpgTimerDecrement(RpgTimer);
                 RpgTimeOver = false;
             }
+            else if (!RpgTimeOver)
+            {
+                RpgTimeOver = true;
+                RpgTimerText.gameObject.SetActive(false);
+                PlayerPrefs.SetInt("RpgOnTillTimer", 0);
+            }
 
             if (PlayerPrefs.GetInt("RewardAd") == 1)
             {

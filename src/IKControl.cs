@@ -27,8 +27,8 @@ public class IKControl : MonoBehaviour {
 				if (lookObj != null) {
 					animator.SetIKPositionWeight (AvatarIKGoal.RightHand, 1);
 					animator.SetIKRotationWeight (AvatarIKGoal.RightHand, 1);
-					animator.SetIKPosition (AvatarIKGoal.RightHand, lookObj.position);
-					animator.SetIKRotation (AvatarIKGoal.RightHand, lookObj.rotation);
+					animator.SetIKPosition (AvatarIKGoal.RightHand, rightHandObj.position);
+					animator.SetIKRotation (AvatarIKGoal.RightHand, rightHandObj.rotation);
 
 					animator.SetIKPositionWeight (AvatarIKGoal.LeftHand, 1);
 					animator.SetIKRotationWeight (AvatarIKGoal.LeftHand, 1);

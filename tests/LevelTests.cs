@@ -108,6 +108,8 @@ public class LevelTests : SceneTest
 		Engine.Frame(0);
 		Engine.Frame(0);
 		Assert.Equal((0, true, "RPG TIME 00:30"), (PlayerPrefs.GetInt("RewardAd"), Shown("RpgTimerText"), game.RpgTimerText.text));
+		Run(31);
+		Assert.Equal((true, false, 0), (game.RpgTimeOver, Shown("RpgTimerText"), PlayerPrefs.GetInt("RpgOnTillTimer")));
 		Advertisement.ready = false;
 		game.watchAd();
 		Engine.Frame(0);

@@ -79,9 +79,10 @@ public class OtherScriptsTests : SceneTest
 		Level();
 		Obj("LookTarget").transform.position = new Vector3(1, 2, 3);
 		Obj("LeftHandGoal").transform.position = new Vector3(4, 5, 6);
+		Obj("RightHandGoal").transform.position = new Vector3(7, 8, 9);
 		Animator animator = Obj("Ellie").GetComponent<Animator>();
 		Engine.Frame(0.1f);
-		Assert.Equal((new Vector3(1, 2, 3), new Vector3(4, 5, 6)), (animator.values["RightHand position"], animator.values["LeftHand position"]));
+		Assert.Equal((new Vector3(7, 8, 9), new Vector3(4, 5, 6)), (animator.values["RightHand position"], animator.values["LeftHand position"]));
 		Assert.Equal((1f, 1f), (animator.values["RightHand position weight"], animator.values["LeftHand rotation weight"]));
 		Obj("Ellie").GetComponent<IKControl>().ikActive = false;
 		Engine.Frame(0.1f);
