@@ -21,7 +21,7 @@ public class hudSystemManager : MonoBehaviour {
 
 	public void degrageHudsPriority(int priorityCurrentValue){
 		degrageMore(priorityCurrentValue);
-		MonoBehaviour.print("in degradeHudPriority, which priority current value of " + priorityCurrentValue);
+		print("in degradeHudPriority, which priority current value of " + priorityCurrentValue);
 	}
 
 	/// <summary>
@@ -32,12 +32,12 @@ public class hudSystemManager : MonoBehaviour {
 		if (priorityCurrentValue - 1 < 0) {
 			priorityCurrentValue = 1;
 		}
-		MonoBehaviour.print("in degrade more function which priority current value of " + priorityCurrentValue);
+		print("in degrade more function which priority current value of " + priorityCurrentValue);
 		if (blHuds [priorityCurrentValue - 1].iAmActivated) {
-			MonoBehaviour.print("in degrade more function passed iAmActivated barrier");
+			print("in degrade more function passed iAmActivated barrier");
 			for (int i = 0, iLen = blHuds.Length; i < iLen; i++) {
 				blHuds [i].HudInfo.m_Color = Color.white;
-				MonoBehaviour.print("in loop in degrade function");
+				print("in loop in degrade function");
 			}
 			blHuds [priorityCurrentValue - 1].HudInfo.m_Color = Color.red;
 		} else if (priorityCurrentValue > 1) {
@@ -46,7 +46,7 @@ public class hudSystemManager : MonoBehaviour {
 			priorityCurrentValue -= 1;
 			bl_Hud.priorityValueStatic = priorityCurrentValue;
 			degrageHudsPriority (priorityCurrentValue);
-			MonoBehaviour.print("in degrade more function in else statement");
+			print("in degrade more function in else statement");
 		}
 
 	}
